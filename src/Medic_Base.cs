@@ -78,8 +78,7 @@ namespace MsmInterface
 		{
 			get
 			{
-				// The getter checks the "Medic_Division" key but returns the "Medic_Group" value.
-				return PropertiesTable.ContainsKey("Medic_Division") ? PropertiesTable["Medic_Group"] as string : null;
+				return PropertiesTable.ContainsKey("Medic_Division") ? PropertiesTable["Medic_Division"] as string : null;
 			}
 			set
 			{
@@ -90,8 +89,7 @@ namespace MsmInterface
 		{
 			get
 			{
-				// The getter checks the "Medic_Group" key but returns the "Medic_Division" value.
-				return PropertiesTable.ContainsKey("Medic_Group") ? PropertiesTable["Medic_Division"] as string : null;
+				return PropertiesTable.ContainsKey("Medic_Group") ? PropertiesTable["Medic_Group"] as string : null;
 			}
 			set
 			{
