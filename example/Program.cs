@@ -28,10 +28,11 @@ namespace Example
 				Console.WriteLine(DataService.LastError);
 			Console.WriteLine(doctor == null ? "No doctor has Medic_Id " + id : doctor.ToString("full"));
 			string[] divisions = null;
+			string at = time.ToString("yyyy-MM-dd HH:mm:ss");
 			if(OndutyCheckService.IsOnDutyDoctor(id, time, ref divisions))
-				Console.WriteLine("On duty at " + time.ToString("yyyy-MM-dd HH:mm:ss") + ", divisions: " + string.Join(", ", divisions));
+				Console.WriteLine("On duty at " + at + ", divisions: " + string.Join(", ", divisions));
 			else
-				Console.WriteLine("Not on duty at " + time.ToString("yyyy-MM-dd HH:mm:ss"));
+				Console.WriteLine("Not on duty at " + at);
 			if(DataService.LastError != null)
 				Console.WriteLine(DataService.LastError);
 			ShiftInfo[] shifts = OndutyCheckService.GetShiftInfos(id, time);
