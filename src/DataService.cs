@@ -350,7 +350,7 @@ namespace MsmInterface
 						if(so != null)
 						{
 							foreach(DataColumn dc in ds.Tables[0].Columns)
-							   so[dc.ColumnName] = ds.Tables[0].Rows[0][dc] as string ;
+							   so[dc.ColumnName] = ds.Tables[0].Rows[0].IsNull(dc) ? null : ds.Tables[0].Rows[0][dc].ToString() ;
 							so.IdentityName = identityName;
 							so.ClassDescription = description ;
 							so.RelatedTable = relatedTable ;

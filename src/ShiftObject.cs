@@ -50,7 +50,7 @@ namespace MsmInterface
 		{
 			get
 			{
-				return this[identityName] ;
+				return identityName == null ? null : this[identityName] ;
 			}
 			set
 			{

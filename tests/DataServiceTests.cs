@@ -124,6 +124,8 @@ namespace MsmInterface.Tests
 			Assert.Null(DataService.LastError);
 			Assert.Null(DataService.GetShiftObject(typeof(Medic_Base), null));
 			Assert.Null(DataService.GetShiftObject(typeof(DataServiceTests), "D001"));
+			// NeededEmployeeCount is an INTEGER column: its value is read as text too
+			Assert.Equal("2", DataService.GetShiftObject(typeof(ShiftInfo), "S1")["NeededEmployeeCount"]);
 		}
 
 		[Fact]
