@@ -382,11 +382,11 @@ namespace MsmInterface
 				{
 					// A failed load is not cached, so a missing identity queries the database
 					// again on every request.
-					ShiftObject so1 = LoadFromDatabase(type, identity);
-					if(so1 != null)
+					ShiftObject so = LoadFromDatabase(type, identity);
+					if(so != null)
 					{
-						((Hashtable)shiftObjectTable[type])[identity] = so1;
-						return so1 as ShiftObject;
+						((Hashtable)shiftObjectTable[type])[identity] = so;
+						return so;
 					}
 					else
 						return null;
@@ -395,13 +395,13 @@ namespace MsmInterface
 			{
 				// When this type has no cache yet, a null identity is not rejected. The query then
 				// compares the column with an empty string literal.
-				ShiftObject so2 = LoadFromDatabase(type, identity);
-				if(so2 != null)
+				ShiftObject so = LoadFromDatabase(type, identity);
+				if(so != null)
 				{
 					if(!shiftObjectTable.ContainsKey(type))
 						shiftObjectTable[type] = new Hashtable();
-					((Hashtable)shiftObjectTable[type])[identity] = so2;
-					return so2  as ShiftObject;
+					((Hashtable)shiftObjectTable[type])[identity] = so;
+					return so;
 				}
 				else
 					return null;
