@@ -76,13 +76,13 @@ namespace MsmInterface
 		{
 			get
 			{
-				string conn = configurationDocument["configuration"]["connectionString"].InnerText.Trim() ;
+				string connectionString = configurationDocument["configuration"]["connectionString"].InnerText.Trim() ;
 				// Both the Encrypt attribute and the connectionString element must be present. A
 				// missing attribute throws NullReferenceException, and a value other than "True"
 				// or "False" makes Convert.ToBoolean throw.
 				if(Convert.ToBoolean(configurationDocument["configuration"]["connectionString"].Attributes["Encrypt"].Value))
-					conn = new SymmetricMethod().Decrypto(conn);
-				return conn;
+					connectionString = new SymmetricMethod().Decrypto(connectionString);
+				return connectionString;
 			}
 		}
 		/// <summary>
@@ -126,7 +126,7 @@ namespace MsmInterface
 			}
 		}
 		// 获得正确的用于包围成列名称的字符串
-		private static string EncapasulateDatabaseString(string fieldName)
+		private static string EncapsulateDatabaseString(string fieldName)
 		{
 			// "*" must stay bare, because "[*]" would name a column literally called *.
 			if(fieldName.Trim() == "*")
@@ -170,7 +170,7 @@ namespace MsmInterface
 		/// <returns></returns>
 		public static string Eds(string str)
 		{
-			return EncapasulateDatabaseString(str);
+			return EncapsulateDatabaseString(str);
 		}
 
 		public static byte[] StringToByteArray(string strImage)
@@ -241,8 +241,8 @@ namespace MsmInterface
 				// open between calls.
 				if(conn.State == ConnectionState.Closed)
 					conn.Open();
-				DbDataAdapter dt = new OleDbDataAdapter(strSql, conn);
-				dt.Fill(ds);
+				DbDataAdapter adapter = new OleDbDataAdapter(strSql, conn);
+				adapter.Fill(ds);
 			}
 			catch(Exception ex)
 			{

@@ -163,21 +163,21 @@ namespace MsmInterface
 				ArrayList list = new ArrayList();
 				if(this["EmployeeIds"] != null)
 				{
-					Medic_Base geti = null;
+					Medic_Base employee = null;
 					// The split accepts the "[a, b]" form written by the setter, as well as
 					// '|'-separated ids. Empty pieces are looked up and dropped because no object
 					// loads for them.
 					foreach(string identity in this["EmployeeIds"].Split('[', ']', ',', ' ', '|'))
-						if( (geti = DataService.GetShiftObject(typeof(Medic_Base), identity) as Medic_Base ) != null )
-							list.Add(geti);
+						if( (employee = DataService.GetShiftObject(typeof(Medic_Base), identity) as Medic_Base ) != null )
+							list.Add(employee);
 				}
 				return list;
 			}
 			set
 			{
 				string employeesString = "[";
-				foreach(Medic_Base geti in value)
-					employeesString += geti.Identity+ ", " ;
+				foreach(Medic_Base employee in value)
+					employeesString += employee.Identity+ ", " ;
 				// "[" alone has length 1, so an empty list gives "[]". For two ids the result is
 				// "[a, b]".
 				if(employeesString.Length > 2)
@@ -285,8 +285,8 @@ namespace MsmInterface
 		public override string ToString()
 		{
 			string str = string.Empty;
-			foreach(Medic_Base ei in this.Employees)
-				str+= ei.Medic_Name +", ";
+			foreach(Medic_Base employee in this.Employees)
+				str+= employee.Medic_Name +", ";
 			if(str != string.Empty)
 				str = str.Remove(str.Length - 2 , 2);
 			str = this.Name + ": " + str ;
@@ -300,8 +300,8 @@ namespace MsmInterface
 					return this.Name ;
 				case "employees":
 					string str = string.Empty;
-					foreach(Medic_Base ei in this.Employees)
-						str+= ei.Medic_Name +", ";	
+					foreach(Medic_Base employee in this.Employees)
+						str+= employee.Medic_Name +", ";	
 					if(str != string.Empty)
 						str = str.Remove(str.Length - 2 , 2);
 					return str ;
