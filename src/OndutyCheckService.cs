@@ -7,10 +7,9 @@ namespace MsmInterface
 	{
 		public static ShiftInfo[] GetShiftInfos ( Medic_Base employee, DateTime time)
 		{
-			string sqlString="GetShiftInfoIdentities";
 			// The command "GetShiftInfoIdentities" gets {@0} = doctor id and {@1} = time formatted
 			// as yyyy-MM-dd HH:mm:ss. Column 0 of each row must be a ShiftInfo identity.
-			DataSet ds = DataService.RunXmlSql(sqlString, employee.Medic_Id, time.ToString("yyyy-MM-dd HH:mm:ss")) as DataSet;
+			DataSet ds = DataService.RunXmlSql("GetShiftInfoIdentities", employee.Medic_Id, time.ToString("yyyy-MM-dd HH:mm:ss")) as DataSet;
 			if(ds != null)
 			{
 				ArrayList list = null;

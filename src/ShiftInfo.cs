@@ -237,7 +237,7 @@ namespace MsmInterface
 			get
 			{
 				// Whitespace-only values count as no division. MedicGroup below does not trim.
-				return (this["MedicDivision"] != null && this["MedicDivision"].Trim().Length != 0)? this["MedicDivision"] : null ;;
+				return (this["MedicDivision"] != null && this["MedicDivision"].Trim().Length != 0)? this["MedicDivision"] : null ;
 			}
 			set
 			{
